@@ -83,7 +83,7 @@ namespace ydConverter
                     qualifiedFileName = qualifiedFileName.Replace(".csv", "-original.csv");
                     qualifiedFileName = qualifiedFileName.Replace(".CSV", "-original.csv");
                 }
-                else if (ydFile.Name.Contains(".csv"))
+                else if (ydFile.Name.IndexOf(".csv", StringComparison.CurrentCultureIgnoreCase) >= 0)
                 {
                     // The input is copied to "-original.csv" and read from that copy, because the
                     // StreamWriter below truncates the input path before anything is read.

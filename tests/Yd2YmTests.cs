@@ -59,12 +59,14 @@ namespace ydConverter.Tests
             Assert.Equal(Map, Read("field-ym.csv"));
         }
 
-        [Fact]
-        public void CsvIsKeptAsOriginalAndRewrittenAsMap()
+        [Theory]
+        [InlineData("field.csv", "field-original.csv")]
+        [InlineData("FIELD.CSV", "FIELD-original.csv")]
+        public void CsvIsKeptAsOriginalAndRewrittenAsMap(string name, string original)
         {
-            Assert.Equal(0, conv.Convert(Write("field.csv", Log(Records))));
-            Assert.Equal(Log(Records), Read("field-original.csv"));
-            Assert.Equal(Map, Read("field.csv"));
+            Assert.Equal(0, conv.Convert(Write(name, Log(Records))));
+            Assert.Equal(Log(Records), Read(original));
+            Assert.Equal(Map, Read(name));
         }
 
         [Fact]
