@@ -274,7 +274,7 @@ namespace ydConverter
             if (prevLatitude != 999.9 && prevLongitude != 999.9)
             {
                 // Haversine: c is sin²(Δlat/2) and d is sin²(Δlon/2) weighted by the cosines of
-                // both latitude values. Degree differences are turned to radians by π/180.
+                // both latitudes. Degrees are turned to radians by π/180.
                 var c = (double) Math.Abs(yieldDataRecord.latitude - prevLatitude);
                 c *= 3.1415926;
                 c /= 180;
@@ -289,8 +289,8 @@ namespace ydConverter
                 d = Math.Sin(d);
                 d = Math.Pow(d, 2);
 
-                d *= (float)Math.Cos(yieldDataRecord.latitude);
-                d *= (float)Math.Cos(prevLatitude);
+                d *= (float)Math.Cos(yieldDataRecord.latitude * 3.1415926 / 180);
+                d *= (float)Math.Cos(prevLatitude * 3.1415926 / 180);
 
                 c = Math.Sqrt(c + d);
                 c = Math.Asin(c);

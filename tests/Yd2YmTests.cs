@@ -70,6 +70,15 @@ namespace ydConverter.Tests
         }
 
         [Fact]
+        public void EastWestMoveIsWeightedByCosineOfLatitude()
+        {
+            // 0.0003° of longitude at latitude 40 is 0.0003 × π / 180 × 3958.76 × 5280 × cos 40° ft.
+            conv.Convert(Write("east.ydt", Log("13:05:10, 40.0000000, -96.0000000, 20.0, 60.0, 20, 1",
+                                               "13:05:20, 40.0000000, -95.9997000, 20.0, 60.0, 20, 2")));
+            Assert.Equal("40.00000000,  -95.99970000,  20.000,    83.84,    10.000000,  4.33,  3.46, 20, 0", Read("east-ym.csv")[2]);
+        }
+
+        [Fact]
         public void OneConverterCarriesLastPointIntoNextFile()
         {
             conv.Convert(Write("a.ydt", Log(Records)));
