@@ -87,16 +87,14 @@ namespace ydConverter
                 {
                     // The input is copied to "-original.csv" and read from that copy, because the
                     // StreamWriter below truncates the input path before anything is read.
-                    tempFileName = qualifiedFileName.Replace(".csv", "-original.csv");
-                    tempFileName = tempFileName.Replace(".CSV", "-original.csv");
+                    tempFileName = qualifiedFileName.Replace(ydFile.Extension, "-original.csv");
                     ydFile.CopyTo(tempFileName, true);
                 }
                 else
                 {
                     // A .ydt input stays in place, and its output gets a "-ym.csv" name beside it.
                     tempFileName = qualifiedFileName;
-                    qualifiedFileName = qualifiedFileName.Replace(".ydt", "-ym.csv");
-                    qualifiedFileName = qualifiedFileName.Replace(".YDT", "-ym.csv");
+                    qualifiedFileName = qualifiedFileName.Replace(ydFile.Extension, "-ym.csv");
                 }
 
                 // open the original data to read and the new yield map file to write

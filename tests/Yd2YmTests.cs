@@ -51,17 +51,21 @@ namespace ydConverter.Tests
 
         static string[] Log(params string[] records) => new[] { Title, Header }.Concat(records).ToArray();
 
-        [Fact]
-        public void YdtGivesYmCsvBesideIt()
+        [Theory]
+        [InlineData("field.ydt")]
+        [InlineData("field.Ydt")]
+        public void YdtGivesYmCsvBesideIt(string name)
         {
-            Assert.Equal(0, conv.Convert(Write("field.ydt", Log(Records))));
-            Assert.Equal("Successfully converted: field.ydt", status.Text);
+            Assert.Equal(0, conv.Convert(Write(name, Log(Records))));
+            Assert.Equal("Successfully converted: " + name, status.Text);
+            Assert.Equal(Log(Records), Read(name));
             Assert.Equal(Map, Read("field-ym.csv"));
         }
 
         [Theory]
         [InlineData("field.csv", "field-original.csv")]
         [InlineData("FIELD.CSV", "FIELD-original.csv")]
+        [InlineData("Field.Csv", "Field-original.csv")]
         public void CsvIsKeptAsOriginalAndRewrittenAsMap(string name, string original)
         {
             Assert.Equal(0, conv.Convert(Write(name, Log(Records))));
