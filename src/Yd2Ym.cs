@@ -54,13 +54,15 @@ namespace ydConverter
         /// </summary>
         public int Convert(String qualifiedFileName)
         {
+            // open the .ydt file and if it is a proper yield data file, continue
+            System.IO.FileInfo ydFile = new System.IO.FileInfo(qualifiedFileName);
+            StreamWriter yieldMapFile = null;
+            StreamReader original = null;
+
             try
             {
                 var showData = false;
                 var tempFileName = "";
-
-                // open the .ydt file and if it is a proper yield data file, continue
-                System.IO.FileInfo ydFile = new System.IO.FileInfo(qualifiedFileName);
 
                 // quick check to see if the file has an extension that is acceptable
                 if (string.Compare(ydFile.Extension, ".CSV", StringComparison.CurrentCultureIgnoreCase) != 0 && string.Compare(ydFile.Extension, ".YDT", StringComparison.CurrentCultureIgnoreCase) != 0)
@@ -98,8 +100,8 @@ namespace ydConverter
                 }
 
                 // open the original data to read and the new yield map file to write
-                StreamWriter yieldMapFile = new StreamWriter(qualifiedFileName);
-                StreamReader original = new StreamReader(tempFileName);
+                yieldMapFile = new StreamWriter(qualifiedFileName);
+                original = new StreamReader(tempFileName);
 
                 var thisData = new ValvanixYieldDataRecord();
                 var nextData = new ValvanixYieldDataRecord();
@@ -163,6 +165,12 @@ namespace ydConverter
 
                 StatusMessage("Successfully converted: " + ydFile.Name);
             }
+            catch (Exception e) when (e is FormatException || e is ArgumentOutOfRangeException)
+            {
+                // A record that does not parse, such as a decimal moisture or too few fields.
+                this.StatusMessage("Error: " + ydFile.Name + " is the wrong format!");
+                return (-1);
+            }
             catch (IOException e)
             {
                 MessageBox.Show("Error: " + e.Message + "\n\nDetails (email to CalbeNix Support):\n\n" + e.StackTrace);
@@ -172,6 +180,13 @@ namespace ydConverter
             {
                 MessageBox.Show("Security error. Please contact your administrator for details.\n\nError message: " + e.Message + "\n\nDetails (email to CalbeNix Support):\n\n" + e.StackTrace);
                 return (-1);
+            }
+            finally
+            {
+                // Closes both files on every path, also when a record fails to parse; closing twice
+                // is harmless.
+                original?.Close();
+                yieldMapFile?.Close();
             }
             return (0);
         }

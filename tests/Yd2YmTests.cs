@@ -109,6 +109,15 @@ namespace ydConverter.Tests
             Assert.False(File.Exists(Path.Combine(dir, "bad-ym.csv")));
         }
 
+        [Theory]
+        [InlineData("13:05:10, 40.1234567, -96.1234567, 20.0, 60.0, 20.5, 1")]
+        [InlineData("13:05:10, 40.1234567, -96.1234567, 20.0, 60.0, 20")]
+        public void UnparsableRecordIsWrongFormat(string record)
+        {
+            Assert.Equal(-1, conv.Convert(Write("bad.ydt", Log(record))));
+            Assert.Equal("Error: bad.ydt is the wrong format!", status.Text);
+        }
+
         [Fact]
         public void RowRules()
         {
