@@ -226,8 +226,9 @@ namespace ydConverter
 
                     // data headers have to exist as follows: ([    TIME],[         LAT,],[         LONG,],[   SWATH],[ BALE RT,],[  AVG MC,],[   BALE #
                     var labelData = line.Split(",".ToCharArray());
-                    // Columns are matched by position after trimming, ignoring case, so the header
-                    // must have at least seven comma-separated fields.
+                    // Columns are matched by position after trimming, ignoring case; a header with
+                    // fewer than seven comma-separated fields fails the check.
+                    if (labelData.Length < 7) return false;
                     if (String.Compare(labelData.ElementAt(0).Trim(), "TIME", StringComparison.CurrentCultureIgnoreCase) != 0) return false;
                     if (String.Compare(labelData.ElementAt(1).Trim(), "LAT", StringComparison.CurrentCultureIgnoreCase) != 0) return false;
                     if (String.Compare(labelData.ElementAt(2).Trim(), "LONG", StringComparison.CurrentCultureIgnoreCase) != 0) return false;

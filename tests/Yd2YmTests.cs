@@ -102,6 +102,7 @@ namespace ydConverter.Tests
         [InlineData("------ YIELD LOG ------", Header, "13:05:10, 40.1234567, -96.1234567, 20.0, 60.0, 20, 1")]
         [InlineData(Title, "    TIME,         LAT,         LONG,   SWATH,  AVG MC, BALE RT,   BALE #", "13:05:10, 40.1234567, -96.1234567, 20.0, 60.0, 20, 1")]
         [InlineData(Title, Header, "13:05:10,\t40.1234567, -96.1234567, 20.0, 60.0, 20, 1")]
+        [InlineData(Title, "TIME, LAT, LONG, SWATH, BALE RT, AVG MC", "13:05:10, 40.1234567, -96.1234567, 20.0, 60.0, 20, 1")]
         public void WrongFormatIsRefused(string title, string header, string record)
         {
             Assert.Equal(-1, conv.Convert(Write("bad.ydt", title, header, record)));
