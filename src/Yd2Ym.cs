@@ -345,10 +345,10 @@ namespace ydConverter
             // detects a base case for the first string of the new data format with the label line
             if (prevTime != 99999)
             {
-                // A time not later than the previous one is taken as a pass through midnight. For
+                // A time earlier than the previous one is taken as a pass through midnight. For
                 // example, a previous 86390 (23:59:50) and a current 5 (00:00:05) give 10 + 5 = 15
-                // seconds.
-                if (time > prevTime)
+                // seconds. The same second twice gives 0.
+                if (time >= prevTime)
                 {
                     yieldMapRecord.deltaGpsTime = time - prevTime;
                 }
