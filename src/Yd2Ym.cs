@@ -80,10 +80,10 @@ namespace ydConverter
                 // construct a .csv file name and open it readonly
                 if (ydFile.Name.Contains("-original.csv"))
                 {
-                    // An input already named "-original.csv" is read as it stands.
+                    // An input already named "-original.csv" is read as it stands, and the map goes
+                    // to the .csv name it was kept from.
                     tempFileName = qualifiedFileName;
-                    qualifiedFileName = qualifiedFileName.Replace(".csv", "-original.csv");
-                    qualifiedFileName = qualifiedFileName.Replace(".CSV", "-original.csv");
+                    qualifiedFileName = qualifiedFileName.Replace("-original.csv", ".csv");
                 }
                 else if (ydFile.Name.IndexOf(".csv", StringComparison.CurrentCultureIgnoreCase) >= 0)
                 {
@@ -580,7 +580,7 @@ namespace ydConverter
                 longitude = Double.Parse(tokens.ElementAt(1), CultureInfo.CurrentCulture);
                 swathWidth = Double.Parse(tokens.ElementAt(2), CultureInfo.CurrentCulture);
                 deltaDistance = Double.Parse(tokens.ElementAt(3), CultureInfo.CurrentCulture);
-                deltaGpsTime = UInt32.Parse(tokens.ElementAt(4).TrimEnd(".000000".ToCharArray()), CultureInfo.CurrentCulture);
+                deltaGpsTime = UInt32.Parse(tokens.ElementAt(4).Replace(".000000", ""), CultureInfo.CurrentCulture);
                 yieldWet = Double.Parse(tokens.ElementAt(5), CultureInfo.CurrentCulture);
                 yieldDry = Double.Parse(tokens.ElementAt(6), CultureInfo.CurrentCulture);
                 avgMoisture = UInt32.Parse(tokens.ElementAt(7), CultureInfo.CurrentCulture);
