@@ -289,14 +289,14 @@ namespace ydConverter
             {
                 // Haversine: c is sin²(Δlat/2) and d is sin²(Δlon/2) weighted by the cosines of
                 // both latitudes. Degrees are turned to radians by π/180.
-                var c = (double) Math.Abs(yieldDataRecord.latitude - prevLatitude);
+                var c = Math.Abs(yieldDataRecord.latitude - prevLatitude);
                 c *= 3.1415926;
                 c /= 180;
                 c /= 2;
                 c = Math.Sin(c);
                 c = Math.Pow(c, 2);
 
-                var d = (double) Math.Abs(yieldDataRecord.longitude - prevLongitude);
+                var d = Math.Abs(yieldDataRecord.longitude - prevLongitude);
                 d *= 3.1415926;
                 d /= 180;
                 d /= 2;
@@ -372,7 +372,7 @@ namespace ydConverter
                 // square feet). The zero checks above keep the area from being zero. For example,
                 // rate 60, 10 s, 100 ft and a 20 ft swath give 0.1667 bales over 0.0459 acre =
                 // 3.63.
-                var e = (double) yieldDataRecord.baleRate;
+                var e = yieldDataRecord.baleRate;
                 e /= 3600;
                 double f = yieldMapRecord.deltaGpsTime;
                 e *= f;
