@@ -46,7 +46,7 @@ namespace ydConverter
 
         }
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void MainForm_Load(object sender, EventArgs e)
         {
             this.Text = "Yield Data Converter - Version: " + this.ProductVersion;
         }
